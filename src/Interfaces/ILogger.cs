@@ -1,0 +1,55 @@
+using System;
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+
+namespace ZalleVia.Interfaces
+{
+  /// <summary>
+  /// Caller attributes fill line, file and member automatically; passing them explicitly overrides
+  /// the real call site.
+  /// </summary>
+  public interface ILogger
+  {
+    int LogLevel { get; set; }
+
+    void Log(
+        object? sender,
+        string message,
+        int logLevel = 1,
+        [CallerLineNumber] int line = -1,
+        [CallerFilePath] string? path = null,
+        [CallerMemberName] string? name = null);
+
+    void SetLogLevel(int logLevel);
+
+    void Error(string message = "",
+        [CallerLineNumber] int line = -1,
+        [CallerFilePath] string? path = null,
+        [CallerMemberName] string? name = null);
+
+    void Warning(string message = "",
+        [CallerLineNumber] int line = -1,
+        [CallerFilePath] string? path = null,
+        [CallerMemberName] string? name = null);
+
+    void Info(string message = "",
+        [CallerLineNumber] int line = -1,
+        [CallerFilePath] string? path = null,
+        [CallerMemberName] string? name = null);
+
+    void Debug(string message = "",
+        [CallerLineNumber] int line = -1,
+        [CallerFilePath] string? path = null,
+        [CallerMemberName] string? name = null);
+
+    /// <summary>
+    /// Logs as an error when error is true, otherwise as info.
+    /// </summary>
+    void InfoOrError(string message = "", bool error = false,
+      [CallerLineNumber] int line = -1,
+      [CallerFilePath] string? path = null,
+      [CallerMemberName] string? name = null);
+
+    void LogException(Exception e, string prefix = "");
+  }
+}

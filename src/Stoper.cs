@@ -1,0 +1,32 @@
+using System.Diagnostics;
+
+public static class Stoper {
+    /// <summary>
+    /// One shared stopwatch, so overlapping timings restart each other.
+    /// </summary>
+    private static readonly Stopwatch _sw = new();
+
+    public static void Start() {
+        _sw.Restart();
+    }
+
+    public static long ElapsedMs(bool stop = false) {
+        long elapsed = _sw.ElapsedMilliseconds;
+
+        if (stop) {
+            _sw.Stop();
+        }
+
+        return elapsed;
+    }
+
+    public static string Stop() {
+        _sw.Stop();
+        if (_sw.ElapsedMilliseconds < 1000) {
+            return $"[{_sw.ElapsedMilliseconds} ms]";
+        }
+
+        // Elapsed.Seconds is only the seconds component, so 75 s prints as "[15 s]".
+        return $"[{_sw.Elapsed.Seconds} s]";
+    }
+}

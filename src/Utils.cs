@@ -1,0 +1,8 @@
+using ZalleVia.DB;
+
+namespace ZalleVia
+{
+  public static partial class Utils
+  {
+  }
+}
