@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.IO;
+using System.Linq;
 using System.Threading.Tasks;
 using System.Diagnostics;
 
@@ -191,9 +192,9 @@ namespace ZalleVia
             // poczekaj maksymalnie 2 sekundy na opróżnienie pozostałych buforów
             Task.WaitAll(new[] { taskOut, taskErr }, 2000);
             
-            // A STDIN write error stored earlier is overwritten here by the STDERR contents.
+            // A STDIN write error stored earlier is kept ahead of the STDERR contents.
             output = msOut.ToArray();
-            error = msErr.ToArray();
+            error = error.Concat(msErr.ToArray()).ToArray();
 
             // 0 to sukces w większości narzędzi konsolowych (np. LibreOffice, 7z)
             return process.ExitCode == 0;

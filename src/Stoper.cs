@@ -26,7 +26,6 @@ public static class Stoper {
             return $"[{_sw.ElapsedMilliseconds} ms]";
         }
 
-        // Elapsed.Seconds is only the seconds component, so 75 s prints as "[15 s]".
-        return $"[{_sw.Elapsed.Seconds} s]";
+        return $"[{(long)_sw.Elapsed.TotalSeconds} s]";
     }
 }

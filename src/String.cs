@@ -90,7 +90,7 @@ namespace ZalleVia
       }
 
       /// <summary>
-      /// Takes whole words joined by the separator while the result stays shorter than aMaxLength;
+      /// Takes whole words joined by the separator while the result stays within aMaxLength;
       /// a first word that is too long is cut at aMaxLength.
       /// </summary>
       public static string FetchWords(ref string aStr, int aMaxLength, string aSeparator)
@@ -130,9 +130,8 @@ namespace ZalleVia
 
         // budowanie wyniku
         wynik = FetchStr(ref aStr, aSeparator);
-        // Strict less-than means a result exactly aMaxLength long is not built; the loop stops one
-        // word earlier.
-        while (!string.IsNullOrWhiteSpace(aStr) && (wynik + aSeparator + FetchStr2(aStr, aSeparator)).Length < aMaxLength)
+        // A result may be exactly aMaxLength long.
+        while (!string.IsNullOrWhiteSpace(aStr) && (wynik + aSeparator + FetchStr2(aStr, aSeparator)).Length <= aMaxLength)
         {
           wynik = wynik + aSeparator + FetchStr(ref aStr, aSeparator);
         }
