@@ -8,6 +8,7 @@ using ZalleVia.DB;
 namespace ZalleVia.Tests
 {
   // Firebird: serwer i baza z tests/setup.sh
+  [Collection("GEN_ZALLEVIA")]
   public class DbTests
   {
     static FbDb Fb() => new FbDb { Name = "zallevia", Host = "localhost", DbName = "test" };

@@ -4,6 +4,7 @@ using Xunit;
 namespace ZalleVia.Tests
 {
   // RunConsoleApp uruchamia cmd.exe: stubs/ musi być na PATH
+  [Collection("GEN_ZALLEVIA")]
   public class EnvTests
   {
     [Fact]
