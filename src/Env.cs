@@ -150,7 +150,19 @@ namespace ZalleVia
             return false;
           }
 
-          // 1. obsługa wejścia (STDIN)
+          // zmienne do asynchronicznego czytania (trzeba je odczytywać już w trakcie zapisu STDIN, bo potok się zapcha)
+          using var msOut = new MemoryStream();
+
+          // 1. asynchroniczne kopiowanie strumieni
+          using var msErr = new MemoryStream();
+          
+          // pobieramy standardowe wyjście (STDOUT)
+          var taskOut = Task.Run(() => process.StandardOutput.BaseStream.CopyTo(msOut));
+          
+          // odczyt strumienia błędów (STDERR)
+          var taskErr = Task.Run(() => process.StandardError.BaseStream.CopyTo(msErr));
+
+          // 2. obsługa wejścia (STDIN)
           if (input != null && input.Length > 0)
           {
             try
@@ -172,18 +184,6 @@ namespace ZalleVia
             process.StandardInput.Close();
           }
 
-          // zmienne do asynchronicznego czytania (trzeba je odczytywać, bo potok się zapcha)
-          using var msOut = new MemoryStream();
-
-          // 2. asynchroniczne kopiowanie strumieni
-          using var msErr = new MemoryStream();
-          
-          // pobieramy standardowe wyjście (STDOUT)
-          var taskOut = Task.Run(() => process.StandardOutput.BaseStream.CopyTo(msOut));
-          
-          // odczyt strumienia błędów (STDERR)
-          var taskErr = Task.Run(() => process.StandardError.BaseStream.CopyTo(msErr));
-
           // 3. oczekiwanie na zakończenie procesu
           bool exited = process.WaitForExit(timeout);
 
@@ -201,8 +201,8 @@ namespace ZalleVia
           }
           else
           {
-            // przekroczono czas - zabijamy proces
-            try { process.Kill(); } catch { }
+            // przekroczono czas - zabijamy proces wraz z potomnymi (cmd.exe uruchamia właściwe narzędzie)
+            try { process.Kill(true); } catch { }
             // On timeout any output already read is discarded.
             error = Encoding.UTF8.GetBytes($"Przekroczono limit czasu ({timeout} ms).");
             return false;

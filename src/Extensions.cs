@@ -35,7 +35,7 @@ namespace ZalleVia
         {
             // The column map is built once per reader and dropped with it, so later calls skip
             // GetName; with duplicate column names the first index wins.
-            return _columnCache.GetValue(dr, reader =>
+            ConditionalWeakTable<DbDataReader, Dictionary<string, int>>.CreateValueCallback build = reader =>
             {
                 // Lookups ignore case, so "ID" and "id" find the same column.
                 var dict = new Dictionary<string, int>(StringComparer.InvariantCultureIgnoreCase);
@@ -47,7 +47,15 @@ namespace ZalleVia
                     }
                 }
                 return dict;
-            }).TryGetValue(name, out index);
+            };
+            if (_columnCache.GetValue(dr, build).TryGetValue(name, out index) && index < dr.FieldCount
+                && string.Equals(dr.GetName(index), name, StringComparison.InvariantCultureIgnoreCase))
+                return true;
+            // A miss, or a hit that no longer names that column (the reader moved on with
+            // NextResult), rebuilds the map from the current result set.
+            var map = build(dr);
+            _columnCache.AddOrUpdate(dr, map);
+            return map.TryGetValue(name, out index);
         }
 
         /// <summary>
@@ -435,8 +443,9 @@ namespace ZalleVia
 
             if (value.GetType() == type)
                 return value;
-            // Convert.ChangeType throws when the value cannot be converted to the requested type.
-            return Convert.ChangeType(value, type);
+            // Convert.ChangeType throws when the value cannot be converted to the requested type;
+            // a nullable type converts to its underlying type.
+            return Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type);
         }
 
         /// <summary>
@@ -485,7 +494,7 @@ namespace ZalleVia
 
             if (value.GetType() == type)
                 return value;
-            return Convert.ChangeType(value, type);
+            return Convert.ChangeType(value, Nullable.GetUnderlyingType(type) ?? type);
         }
 
         /// <summary>
@@ -574,8 +583,8 @@ namespace ZalleVia
             else
             {
                 // Uses the current culture, so parsing strings such as decimals depends on the
-                // machine's locale.
-                return (T)Convert.ChangeType(o, typeof(T));
+                // machine's locale; a nullable T converts to its underlying type.
+                return (T)Convert.ChangeType(o, Nullable.GetUnderlyingType(typeof(T)) ?? typeof(T));
             }
         }
 

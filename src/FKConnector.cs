@@ -103,7 +103,7 @@ namespace ZalleVia
                 param = Ekspkonf.GetParam(paramPrefix, "") + param + Ekspkonf.GetParam(paramSufix, "");
             }
 
-            return param.Trim();
+            return (param ?? "").Trim();
         }
 
         /// <summary>

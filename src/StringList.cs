@@ -19,7 +19,10 @@ namespace ZalleVia
         if (string.IsNullOrEmpty(list) || string.IsNullOrEmpty(key))
           return def;
 
+        // klucz tylko na początku linii
         int start = list.IndexOf(key + "=");
+        while (start > 0 && list[start - 1] != '\n' && list[start - 1] != '\r')
+          start = list.IndexOf(key + "=", start + 1);
         if (start == -1)
           return def;
 
@@ -39,7 +42,10 @@ namespace ZalleVia
         if (string.IsNullOrEmpty(list) || string.IsNullOrEmpty(key))
           return def;
 
+        // klucz tylko na początku pozycji listy
         int start = list.IndexOf(key + "=");
+        while (start > 0 && list[start - 1] != ',' && list[start - 1] != ' ')
+          start = list.IndexOf(key + "=", start + 1);
         if (start == -1)
           return def;
 

@@ -145,8 +145,8 @@ WHERE RDB$RELATION_NAME = @TAB AND RDB$DEFAULT_SOURCE IS NOT NULL";
           if (string.IsNullOrEmpty(str))
             return "string.Empty";
             
-          // używamy cudzysłowów dla konkretnych stałych tekstowych
-          return "\"" + str + "\"";
+          // używamy cudzysłowów dla konkretnych stałych tekstowych, ze znakami ucieczki C#
+          return "\"" + str.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "\\r").Replace("\n", "\\n") + "\"";
         }
 
         // obsługa boola
@@ -156,8 +156,8 @@ WHERE RDB$RELATION_NAME = @TAB AND RDB$DEFAULT_SOURCE IS NOT NULL";
           return (str == "1" || str_u == "TRUE") ? "true" : "false";
         }
 
-        // dla liczb zwracamy wartość bez zmian (z zamianą przecinka na kropkę dla invariant englisch)
-        return str.Replace(",", ".");
+        // dla liczb zwracamy wartość (z zamianą przecinka na kropkę dla invariant englisch) z przyrostkiem m/f dla decimal/float
+        return str.Replace(",", ".") + (col.DataType == typeof(decimal) ? "m" : col.DataType == typeof(float) ? "f" : "");
       }
 
       // jeśli kolumna nie dopuszcza NULL, a w bazie nie ma defaulta 
@@ -221,7 +221,8 @@ WHERE RDB$RELATION_NAME = @TAB AND RDB$DEFAULT_SOURCE IS NOT NULL";
 
         if (targetType == typeof(string))
         {
-          return clean;
+          // podwojony apostrof w literale SQL to jeden znak
+          return clean.Replace("''", "'");
         }
 
         // Invariant culture makes "1.5" parse the same regardless of the machine locale.

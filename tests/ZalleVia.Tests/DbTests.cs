@@ -48,11 +48,14 @@ namespace ZalleVia.Tests
         new() { BaseColumnName = "ID", DataType = typeof(int) },
         new() { BaseColumnName = "BRAK", DataType = typeof(DateTime) },
         new() { BaseColumnName = "BRAK", DataType = typeof(string), AllowDBNull = true },
+        new() { BaseColumnName = "BRAK", DataType = typeof(string), DefaultValue = "C:\\x \"y\"\r\n" },
+        new() { BaseColumnName = "BRAK", DataType = typeof(float), DefaultValue = 2.5f },
       };
       db.GetSQLDefaults("DOMYSLNE", cols);
 
       Assert.Equal(1.5m, cols[1].DefaultValue);
-      Assert.Equal(new[] { "\"abc\"", "1.5", "DateTime.Now", "true", "false", "0", "Consts.ZeroDate", null },
+      Assert.Equal(new[] { "\"O'Neil\"", "1.5m", "DateTime.Now", "true", "false", "0", "Consts.ZeroDate", null,
+        @"""C:\\x \""y\""\r\n""", "2.5f" },
         cols.Select(db.GetCSharpDefault));
     }
 

@@ -1,4 +1,7 @@
+using System.IO;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace ZalleVia.Tests
@@ -16,8 +19,19 @@ namespace ZalleVia.Tests
       Assert.False(Utils.Env.RunConsoleApp("echo brak >&2; exit 2", "", out output, out var error));
       Assert.Equal("brak\n", output);
 
-      Assert.False(Utils.Env.RunConsoleApp("sleep 5", "", out _, out error, 200));
+      // po przekroczeniu czasu ginie też proces potomny powłoki
+      var marker = Path.Combine(Path.GetTempPath(), "zallevia-timeout");
+      File.Delete(marker);
+      Assert.False(Utils.Env.RunConsoleApp($"sh -c 'sleep 2; touch {marker}'; true", "", out _, out error, 200));
       Assert.Equal("Przekroczono limit czasu (200 ms).", error);
+      Thread.Sleep(3000);
+      Assert.False(File.Exists(marker));
+
+      // wejście większe niż bufor potoku, program pisze w trakcie czytania
+      var input = new string('x', 1 << 20);
+      var cat = Task.Run(() => Utils.Env.RunConsoleApp("cat", input, out var echo, out _) ? echo : null);
+      Assert.True(cat.Wait(30000));
+      Assert.Equal(input, cat.Result);
 
       Utils.Env.RunConsoleApp("echo po >&2", new string('x', 1 << 20), out _, out error);
       Assert.StartsWith("Błąd zapisu do STDIN: ", error);

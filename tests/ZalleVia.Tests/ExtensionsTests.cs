@@ -50,6 +50,21 @@ namespace ZalleVia.Tests
       Assert.Equal(7L, table.Rows[0].Get("ID", typeof(long)));
       Assert.Equal(0, table.Rows[0].Get("Nazwa", typeof(int)));
       Assert.Equal("", table.Rows[0].Get<string>("Nazwa"));
+      Assert.Equal(7, table.Rows[0].Get<int?>("ID"));
+      Assert.Equal(7L, table.Rows[0].Get("ID", typeof(long?)));
+      Assert.Equal(7L, reader.Get(0, typeof(long?)));
+
+      // mapa kolumn po NextResult
+      var second = new DataTable();
+      second.Columns.Add("Kod", typeof(string));
+      second.Columns.Add("ID", typeof(int));
+      using var two = new DataTableReader(new[] { table, second });
+      Assert.True(two.HasColumn("Nazwa", out _));
+      Assert.True(two.NextResult());
+      Assert.True(two.HasColumn("ID", out index));
+      Assert.Equal(1, index);
+      Assert.True(two.HasColumn("kod", out _));
+      Assert.False(two.HasColumn("Nazwa", out _));
 
       Assert.Equal("b", new Dictionary<int, string> { [1] = "a" }.Get(2, "b"));
       Assert.Equal(5, new Dictionary<string, object> { ["a"] = "5" }.Get<int>("a"));

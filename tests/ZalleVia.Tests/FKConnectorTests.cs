@@ -49,6 +49,7 @@ namespace ZalleVia.Tests
       Assert.Equal("[Hurt]", c.W(Z, "A", "PRE", "SUF"));
       Assert.Equal("7", c.W(Z, "B"));
       Assert.Equal("", c.W(Z, "C", "PRE"));
+      Assert.Equal("", c.W(new Zamhead { Uwagi = null! }, "C"));
       Assert.Equal("tekst", c.W(Z, "D"));
       Assert.Equal("", c.W(Z, "NIEMA"));
     }

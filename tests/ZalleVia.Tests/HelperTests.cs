@@ -107,6 +107,8 @@ namespace ZalleVia.Tests
       Assert.Equal("?", Utils.StringList.ValueNL("A=1", "C", "?"));
       Assert.Equal("1", Utils.StringList.ValueCM("A=1,B=2", "A"));
       Assert.Equal("2", Utils.StringList.ValueCM("A=1,B=2", "B"));
+      Assert.Equal("2", Utils.StringList.ValueNL("XA=1\r\nA=2", "A"));
+      Assert.Equal("2", Utils.StringList.ValueCM("XA=1,A=2", "A"));
       Assert.Equal("'1','O''Neil'", Utils.StringList.InList("1, O'Neil"));
       Assert.Equal("", Utils.StringList.InList(" "));
       Assert.Equal(new Dictionary<string, string> { ["A"] = "1", ["B"] = "", ["=x"] = "" },
