@@ -33,9 +33,9 @@ namespace ZalleVia
         /// </summary>
         public static bool HasColumn(this DbDataReader dr, string name, out int index)
         {
-            // The column map is built once per reader and dropped with it, so later calls skip
-            // GetName; with duplicate column names the first index wins.
-            ConditionalWeakTable<DbDataReader, Dictionary<string, int>>.CreateValueCallback build = reader =>
+            // The column map is kept per reader and dropped with it, so a later hit reads one
+            // name instead of all; with duplicate column names the first index wins.
+            Func<DbDataReader, Dictionary<string, int>> build = reader =>
             {
                 // Lookups ignore case, so "ID" and "id" find the same column.
                 var dict = new Dictionary<string, int>(StringComparer.InvariantCultureIgnoreCase);
@@ -48,11 +48,11 @@ namespace ZalleVia
                 }
                 return dict;
             };
-            if (_columnCache.GetValue(dr, build).TryGetValue(name, out index) && index < dr.FieldCount
+            if (_columnCache.TryGetValue(dr, out var cached) && cached.TryGetValue(name, out index) && index < dr.FieldCount
                 && string.Equals(dr.GetName(index), name, StringComparison.InvariantCultureIgnoreCase))
                 return true;
-            // A miss, or a hit that no longer names that column (the reader moved on with
-            // NextResult), rebuilds the map from the current result set.
+            // No map yet, a miss, or a hit that no longer names that column (the reader moved on
+            // with NextResult): the map is built from the current result set.
             var map = build(dr);
             _columnCache.AddOrUpdate(dr, map);
             return map.TryGetValue(name, out index);
