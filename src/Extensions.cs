@@ -2,22 +2,16 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Globalization;
-using ZalleVia.Entities;
 using System.Xml;
 using System.IO;
 using System.CodeDom;
 using Microsoft.CSharp;
 using System.Xml.Serialization;
 using System.Data;
-using System.Data.SqlClient;
-using System.Data.OleDb;
-using FirebirdSql.Data.FirebirdClient;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Runtime.CompilerServices;
 using System.Data.Common;
-using System.Security.Cryptography;
-using System.IO.Compression;
 
 namespace ZalleVia
 {

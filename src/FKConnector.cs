@@ -1,10 +1,5 @@
-using FirebirdSql.Data.FirebirdClient;
 using ZalleVia.Entities;
 using ZalleVia.Interfaces;
-using System;
-using System.Data.OleDb;
-using System.Data.SqlClient;
-using System.Linq;
 
 namespace ZalleVia
 {

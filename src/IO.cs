@@ -1,11 +1,3 @@
-using Microsoft.VisualBasic.FileIO;
-using System;
-using System.IO.Compression;
-using System.Net.Mail;
-using System.Net.Sockets;
-using System.Runtime.CompilerServices;
-using System.Security.Policy;
-
 namespace ZalleVia
 {
   public static partial class Utils

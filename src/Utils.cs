@@ -1,5 +1,3 @@
-using ZalleVia.DB;
-
 namespace ZalleVia
 {
   public static partial class Utils

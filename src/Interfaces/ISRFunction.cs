@@ -1,6 +1,4 @@
-using ZalleVia.DB;
 using System.Data;
-using System.Data.Common;
 
 namespace ZalleVia.Interfaces
 {
