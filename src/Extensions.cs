@@ -141,9 +141,9 @@ namespace ZalleVia
             // The input is not changed; callers must use the return value, e.g. SetBit(5, 1, true)
             // returns 7.
             if (value)
-                return b = b | (1 << bitNumber);
+                return b | (1 << bitNumber);
             else
-                return b = b & ~(1 << bitNumber);
+                return b & ~(1 << bitNumber);
         }
 
         public static bool In(this int i, params int[] values)
@@ -561,8 +561,7 @@ namespace ZalleVia
                 }
                 else if (typeof(T) == typeof(DateTime))
                 {
-                    object ret = Consts.ZeroDate;
-                    return (T)ret;
+                    return (T)(object)Consts.ZeroDate;
                 }
                 else
                 {

@@ -60,8 +60,7 @@ namespace ZalleVia
             switch (param)
             {
                 case "NUMER":
-                    var numer = z.Numer;
-                    param = numer.ToString();
+                    param = z.Numer.ToString();
                     break;
 
                 case "NUMEROBCY":

@@ -22,7 +22,7 @@ namespace ZalleVia
 
         XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
 
-        return (T)(xmlSerializer.Deserialize(reader));
+        return (T)xmlSerializer.Deserialize(reader);
       }
 
       public static string Serialize(object o)

@@ -34,7 +34,7 @@ namespace ZalleVia.DB
         throw new Exception("Nieprawidłowe parametry dostępu do bazy danych: " + DbName + "'!");
       }
 
-      var b = new FirebirdSql.Data.FirebirdClient.FbConnectionStringBuilder();
+      var b = new FbConnectionStringBuilder();
       b.Database = Name;
       b.DataSource = string.IsNullOrWhiteSpace(Host) ? "127.0.0.1" : Host;
 
