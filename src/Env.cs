@@ -103,19 +103,19 @@ namespace ZalleVia
       {
         byte[]? bInput = string.IsNullOrEmpty(input) ? null : Encoding.UTF8.GetBytes(input);
 
-        bool t = RunConsoleApp(cmd, bInput, out byte[] bOutput, out byte[] bError, timeout);
+        bool ok = RunConsoleApp(cmd, bInput, out byte[] bOutput, out byte[] bError, timeout);
 
         output = Encoding.UTF8.GetString(bOutput);
         error = Encoding.UTF8.GetString(bError);
 
         // On failure with no STDOUT, output receives the STDERR text so callers reading only
         // output still see the message.
-        if (!t && string.IsNullOrEmpty(output) && !string.IsNullOrEmpty(error))
+        if (!ok && string.IsNullOrEmpty(output) && !string.IsNullOrEmpty(error))
         {   // sztuczny wynik - przy braku STDOUT zwracamy treść STDERR
           output = error;
         }
 
-        return t;
+        return ok;
       }
 
       /// <summary>
