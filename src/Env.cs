@@ -18,7 +18,6 @@ namespace ZalleVia
         string[] args = Environment.GetCommandLineArgs();
         if (args.Length > 0)
         {
-          // Index 0 is the program path, so it is skipped.
           for (var i = 1; i < args.Length; i++)
           {
             // pomijamy pierwszy argument, który zawsze jest ścieżką do binarki programu
@@ -108,8 +107,6 @@ namespace ZalleVia
         output = Encoding.UTF8.GetString(bOutput);
         error = Encoding.UTF8.GetString(bError);
 
-        // On failure with no STDOUT, output receives the STDERR text so callers reading only
-        // output still see the message.
         if (!ok && string.IsNullOrEmpty(output) && !string.IsNullOrEmpty(error))
         {   // sztuczny wynik - przy braku STDOUT zwracamy treść STDERR
           output = error;

@@ -165,7 +165,6 @@ WHERE RDB$RELATION_NAME = @TAB AND RDB$DEFAULT_SOURCE IS NOT NULL";
       // jest to potrzebne żeby kod kompilował się bez ostrzeżeń i wdruwał do bazy jeżeli offline pracujemu
       if (!col.AllowDBNull)
       {
-        // Non-nullable columns without a database default still get a compilable starting value.
         if (col.DataType == typeof(string))
           return "string.Empty";
         
@@ -203,7 +202,6 @@ WHERE RDB$RELATION_NAME = @TAB AND RDB$DEFAULT_SOURCE IS NOT NULL";
           // wykrywanie słów kluczowych - nie konwertujemy ich na sztywna datę
           if (cleanUpper.Contains("NOW") || cleanUpper.Contains("TODAY") || cleanUpper.Contains("CURRENT_TIMESTAMP"))
           {
-            // Left as text so GetCSharpDefault can recognise the keyword.
             return clean; // zwracamy jako string, generator C# (GetCSharpDefault) zajmie się tym później
           }
 
